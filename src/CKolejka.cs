@@ -37,11 +37,13 @@ namespace Mailer
             // A Start while a run is busy is ignored, and no button event fires.
             if (!cKolejkaProgress.isBusy)
             {
-                cKolejkaProgress.Start(cKolejkaInfo);
+                // The run is synchronous, so the button switches before it and Completed switches
+                // it back at its end.
                 if (SwitchThreadButton != null)
                 {
                     SwitchThreadButton (true);
                 }
+                cKolejkaProgress.Start(cKolejkaInfo);
             } 
         }
 

@@ -7,7 +7,6 @@ using System.Net;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using HtmlEditor;
 
 namespace Mailer
 {
