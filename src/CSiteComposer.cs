@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -198,15 +197,7 @@ namespace Mailer
 		// grupy otwartego profilu
 		private void WczytajGrupy()
 		{
-			OleDbCommand cmd = new OleDbCommand();
-			cmd.CommandText = "SELECT [id], [nazwa] FROM groups WHERE [profile_id]=? ORDER BY [nazwa]";
-			cmd.Parameters.Add("", OleDbType.Integer).Value = CGlobal.Dane.ProfileId;
-			cmd.Connection = CGlobal.Dane.cBase.connection;
-			OleDbDataAdapter ad = new OleDbDataAdapter();
-			ad.SelectCommand = cmd;
-			DataSet dataSet1 = new DataSet();
-			ad.Fill(dataSet1, "groups");
-			foreach (DataRow row in dataSet1.Tables["groups"].Rows)
+			foreach (DataRow row in CGlobal.Dane.cBase.GetGroups(CGlobal.Dane.ProfileId).Rows)
 			{
 				grupyId.Add(Convert.ToInt32(row["id"]));
 				checkedListBoxGrupy.Items.Add(row["nazwa"].ToString());

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -119,16 +118,8 @@ namespace Mailer
 		// grupy otwartego profilu
 		private void WczytajGrupy()
 		{
-			OleDbCommand cmd = new OleDbCommand();
-			cmd.CommandText = "SELECT [nazwa] FROM groups WHERE [profile_id]=? ORDER BY [nazwa]";
-			cmd.Parameters.Add("", OleDbType.Integer).Value = CGlobal.Dane.ProfileId;
-			cmd.Connection = CGlobal.Dane.cBase.connection;
-			OleDbDataAdapter ad = new OleDbDataAdapter();
-			ad.SelectCommand = cmd;
-			DataSet dataSet1 = new DataSet();
-			ad.Fill(dataSet1, "groups");
 			comboBoxGrupa.Items.Clear();
-			foreach (DataRow row in dataSet1.Tables["groups"].Rows)
+			foreach (DataRow row in CGlobal.Dane.cBase.GetGroups(CGlobal.Dane.ProfileId).Rows)
 				comboBoxGrupa.Items.Add(row["nazwa"].ToString());
 		}
 

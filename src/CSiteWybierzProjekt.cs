@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -88,16 +86,9 @@ namespace Mailer
 
 		private void WczytajProfile()
 		{
-			OleDbCommand cmd = new OleDbCommand();
-			cmd.CommandText = "SELECT [id], [nazwa] FROM profile ORDER BY [nazwa]";
-			cmd.Connection = CGlobal.Dane.cBase.connection;
-			OleDbDataAdapter ad = new OleDbDataAdapter();
-			ad.SelectCommand = cmd;
-			DataSet dataSet1 = new DataSet();
-			ad.Fill(dataSet1, "profile");
 			listBoxProfile.DisplayMember = "nazwa";
 			listBoxProfile.ValueMember = "id";
-			listBoxProfile.DataSource = dataSet1.Tables["profile"];
+			listBoxProfile.DataSource = CGlobal.Dane.cBase.GetProfiles();
 		}
 
 		private void buttonOK_Click(object sender, System.EventArgs e)

@@ -1030,6 +1030,34 @@ namespace Mailer
             }
         }
 
+        // profile wedlug nazwy: [id], [nazwa]
+        public DataTable GetProfiles()
+        {
+            OleDbCommand com = new OleDbCommand();
+            com.CommandText = "SELECT [id], [nazwa] FROM profile ORDER BY [nazwa]";
+            return GetTable(com, "profile");
+        }
+
+        // grupy profilu wedlug nazwy: [id], [nazwa]
+        public DataTable GetGroups(int profile_id)
+        {
+            OleDbCommand com = new OleDbCommand();
+            com.CommandText = "SELECT [id], [nazwa] FROM groups WHERE [profile_id]=? ORDER BY [nazwa]";
+            com.Parameters.Add("", OleDbType.Integer).Value = profile_id;
+            return GetTable(com, "groups");
+        }
+
+        private DataTable GetTable(OleDbCommand com, string name)
+        {
+            com.CommandType = System.Data.CommandType.Text;
+            com.Connection = connection;
+            OleDbDataAdapter ad = new OleDbDataAdapter();
+            ad.SelectCommand = com;
+            DataSet dataSet = new DataSet();
+            ad.Fill(dataSet, name);
+            return dataSet.Tables[name];
+        }
+
         public int GetLastSkryptId()
         {
             try

@@ -43,6 +43,10 @@ namespace Mailer.Tests
 			Assert.Equal(1, baza.IloscProfili());
 			Assert.Equal(0, baza.GetIdAdres("x@alfa.pl", 1));
 			Assert.NotEqual(0, baza.GetIdAdres("y@beta.pl", 2));
+
+			baza.Close();
+			baza.FastOpen();
+			Assert.Equal("Beta", baza.GetProfileNazwa(2));
 		}
 
 		[Fact]

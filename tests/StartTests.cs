@@ -35,7 +35,7 @@ namespace Mailer.Tests
 			Assert.Equal(new[] { "Ostrzeżenie", "komunikat" }, log);
 			Assert.Equal("stan", status);
 			Assert.Equal(ConnectionState.Closed, CGlobal.Dane.cBase.connection.State);
-			Assert.Empty(Application.OpenForms.Cast<Form>().Where(f => f.Visible));
+			Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Visible);
 		}
 
 		[Fact]
