@@ -28,6 +28,14 @@ namespace Mailer
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+
+			// dwanaście nazw miesięcy (trzynasta pozycja kultury jest pusta), wybrany bieżący
+			string[] miesiace = new System.Globalization.CultureInfo("pl-PL").DateTimeFormat.MonthNames;
+			for(int i = 0; i < 12; i++)
+			{
+				comboBox1.Items.Add(miesiace[i]);
+			}
+			comboBox1.SelectedIndex = DateTime.Now.Month - 1;
 		}
 
 		/// <summary>
@@ -67,7 +75,6 @@ namespace Mailer
 			this.comboBox1.Name = "comboBox1";
 			this.comboBox1.Size = new System.Drawing.Size(121, 21);
 			this.comboBox1.TabIndex = 0;
-			this.comboBox1.Text = "comboBox1";
 			// 
 			// label1
 			// 
@@ -101,7 +108,6 @@ namespace Mailer
 			this.textBox1.Name = "textBox1";
 			this.textBox1.Size = new System.Drawing.Size(584, 104);
 			this.textBox1.TabIndex = 4;
-			this.textBox1.Text = "textBox1";
 			// 
 			// button2
 			// 
@@ -110,6 +116,7 @@ namespace Mailer
 			this.button2.Size = new System.Drawing.Size(120, 24);
 			this.button2.TabIndex = 5;
 			this.button2.Text = "Zapisz raport";
+			this.button2.Click += new System.EventHandler(this.button2_Click);
 			// 
 			// CSiteRaport
 			// 
@@ -134,10 +141,10 @@ namespace Mailer
 		#endregion
 
 		/// <summary>
-		/// Fills raport.html from the template folder under the startup path and opens the result
-		/// in the browser. If that file is absent, only a message is shown.
+		/// Fills raport.html from the template folder under the startup path with the chosen month
+		/// and the description. If that file is absent, only a message is shown and null returned.
 		/// </summary>
-		private void button1_Click(object sender, System.EventArgs e)
+		private string Raport()
 		{
 			// jeżeli istnieje plik w katalogu template o nazwie raport.html
 
@@ -148,14 +155,32 @@ namespace Mailer
 				CTemplate cTemplate = new CTemplate(template_raport);
 				
 
-				cTemplate.Add("{MIESIAC}","Czerwony październik");
-				cTemplate.Add("{CENTER}","Środkowa afryka");
+				cTemplate.Add("{MIESIAC}",comboBox1.Text);
+				cTemplate.Add("{CENTER}",textBox1.Text);
 
+				return cTemplate.Get();
+			}
+			else
+			{
+				MessageBox.Show("Brak szablonu do raportu.");
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Opens the filled report in the browser.
+		/// </summary>
+		private void button1_Click(object sender, System.EventArgs e)
+		{
+			string raport = Raport();
+
+			if(raport != null)
+			{
 				// utworzenie pliku tymczasowego
 				string tempName = Path.GetTempFileName() + ".html";
 				FileStream fs = new FileStream(tempName, FileMode.OpenOrCreate,FileAccess.Write);
 				StreamWriter ws = new StreamWriter(fs);
-				ws.Write(cTemplate.Get());
+				ws.Write(raport);
 
 				Process iexplorer = new Process();
 				// With a document path as FileName, Process.Start opens it through the shell using
@@ -167,9 +192,22 @@ namespace Mailer
 				ws.Close();
 				fs.Close();
 			}
-			else
+		}
+
+		// zapisanie wypełnionego raportu do wybranego pliku
+		private void button2_Click(object sender, System.EventArgs e)
+		{
+			string raport = Raport();
+
+			if(raport != null)
 			{
-				MessageBox.Show("Brak szablonu do raportu.");
+				SaveFileDialog dialog = new SaveFileDialog();
+				dialog.Filter = "Strona HTML (*.html)|*.html";
+				dialog.FileName = "raport.html";
+				if(dialog.ShowDialog() == DialogResult.OK)
+				{
+					File.WriteAllText(dialog.FileName, raport);
+				}
 			}
 		}
 	}

@@ -138,6 +138,19 @@ namespace Mailer.Tests
 			return this;
 		}
 
+		/// <summary>A file dialog: the path is written as its file name and its Open/Save button pressed.</summary>
+		public Kroki Plik(string sciezka)
+		{
+			kroki.Enqueue(new KeyValuePair<Type, Action<Form>>(typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic), f =>
+			{
+				object dialog = Pomocnik.Prywatne(f, "owner");
+				BindingFlags pole = BindingFlags.NonPublic | BindingFlags.Instance;
+				((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", pole).GetValue(dialog)).Text = sciezka;
+				((Button)typeof(FileDialog).GetField("openSaveButton", pole).GetValue(dialog)).PerformClick();
+			}));
+			return this;
+		}
+
 		private Exception blad;
 		private DateTime koniec;
 		private List<Timer> zegary = new List<Timer>();
@@ -151,6 +164,10 @@ namespace Mailer.Tests
 			timer.Interval = 200;
 			timer.Tick += delegate
 			{
+				// after a failure the windows are closed one a tick, the top one first: a window
+				// closed under a modal one keeps its message loop running
+				if (blad != null && Application.OpenForms.Count > 0)
+					Application.OpenForms[Application.OpenForms.Count - 1].Close();
 				if (kroki.Count == 0)
 					return;
 				Form okno = null;
@@ -172,8 +189,6 @@ namespace Mailer.Tests
 				{
 					blad = e;
 					kroki.Clear();
-					for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
-						Application.OpenForms[i].Close();
 				}
 			};
 			timer.Start();
