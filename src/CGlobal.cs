@@ -176,13 +176,13 @@ namespace Mailer
         /// <summary>
         /// Appends a localized ending chosen by the last decimal digit. Exactly 1 is tested first,
         /// so 1 → CGlobalNumber1 but 21 → CGlobalNumber10. Other examples: 30 → CGlobalNumber00, 22
-        /// → CGlobalNumber24, 25 → CGlobalNumber6. Every digit 0–9 falls into a branch, so an
-        /// ending key is always looked up.
+        /// → CGlobalNumber24, 25 and 12–14 → CGlobalNumber6. Every digit 0–9 falls into a branch,
+        /// so an ending key is always looked up.
         /// </summary>
         public string Odmien(string Nazwa, int liczba)
         {
             string s = liczba.ToString();
-            // Only the last character is read, so a minus sign is ignored: -3 gives digit 3.
+            // The digit is the last character, so a minus sign is ignored: -3 gives digit 3.
             int OstatniaCyfra= System.Convert.ToInt16(s[s.Length-1].ToString());
             string koncowka="";
 
@@ -195,10 +195,10 @@ namespace Mailer
             else if (OstatniaCyfra ==1)
                 koncowka = Dane.cLanguage["CGlobalNumber10"];
          
-            else if (OstatniaCyfra > 1 && OstatniaCyfra<5)
+            else if (OstatniaCyfra > 1 && OstatniaCyfra<5 && !(s.Length > 1 && s[s.Length-2] == '1'))
                 koncowka = Dane.cLanguage["CGlobalNumber24"];
 
-            else if (OstatniaCyfra>=5)
+            else
                 koncowka = Dane.cLanguage["CGlobalNumber6"];
             
             return Nazwa + koncowka;
@@ -222,10 +222,10 @@ namespace Mailer
             else if (OstatniaCyfra ==1)
                 koncowka = Dane.cLanguage["CGlobalAdjective10"];
          
-            else if (OstatniaCyfra > 1 && OstatniaCyfra<5)
+            else if (OstatniaCyfra > 1 && OstatniaCyfra<5 && !(s.Length > 1 && s[s.Length-2] == '1'))
                 koncowka = Dane.cLanguage["CGlobalAdjective24"];
 
-            else if (OstatniaCyfra>=5)
+            else
                 koncowka = Dane.cLanguage["CGlobalAdjective6"];
             
             return Nazwa + koncowka;
@@ -249,10 +249,10 @@ namespace Mailer
             else if (OstatniaCyfra ==1)
                 koncowka = Dane.cLanguage["CGlobalVerb10"];
          
-            else if (OstatniaCyfra > 1 && OstatniaCyfra<5)
+            else if (OstatniaCyfra > 1 && OstatniaCyfra<5 && !(s.Length > 1 && s[s.Length-2] == '1'))
                 koncowka = Dane.cLanguage["CGlobalVerb24"];
 
-            else if (OstatniaCyfra>=5)
+            else
                 koncowka = Dane.cLanguage["CGlobalVerb6"];
             
             return Nazwa + koncowka;

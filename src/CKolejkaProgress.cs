@@ -368,6 +368,8 @@ namespace Mailer
 		{
 
 			this.isBusy = true;
+			this.Wyslanych = 0;
+			this.CancellationPending = false;
 			CGlobal.Dane.DoEvents();
 			this.InitializeEmails();
 
@@ -378,6 +380,7 @@ namespace Mailer
 			catch(Exception e)
 			{
 				Log(e.ToString());
+				this.isBusy = false;
 				this.Completed();
 				return;
 			}
@@ -393,6 +396,7 @@ namespace Mailer
 				this.ReportProgress(this.ProbowanoWyslac,string.Format(CGlobal.Dane.cLanguage["SendingStatusNotAllSend"],this.Wyslanych,this.ProbowanoWyslac));
 			}
 
+			this.isBusy = false;
 			this.Completed();
 		}
 

@@ -181,6 +181,8 @@ namespace Mailer
 				FileStream fs = new FileStream(tempName, FileMode.OpenOrCreate,FileAccess.Write);
 				StreamWriter ws = new StreamWriter(fs);
 				ws.Write(raport);
+				ws.Close();
+				fs.Close();
 
 				Process iexplorer = new Process();
 				// With a document path as FileName, Process.Start opens it through the shell using
@@ -188,9 +190,6 @@ namespace Mailer
 				// ".html" appended.
 				iexplorer.StartInfo.FileName = tempName;
 				iexplorer.Start();
-
-				ws.Close();
-				fs.Close();
 			}
 		}
 

@@ -343,7 +343,7 @@ namespace Mailer
 					// as C:\\T\\a\\ and ends as C:/T/a/. Backslash is literal in a regex
 					// replacement, so the doubling survives Get.
 					cTemplate.Add("{DIR}",fi.Directory.FullName.Replace("\\","\\\\") +"\\\\");
-					cTemplate.Add("{NAME}", CGlobal.Dane.cBase.GetProfileNazwa(CGlobal.Dane.ProfileId));
+					cTemplate.Add("{PROFILE}", CGlobal.Dane.cBase.GetProfileNazwa(CGlobal.Dane.ProfileId));
 					cTemplate.Add("{TOP}", CGlobal.Dane.cBase.GetProfileItem(CGlobal.Dane.ProfileId, "mail_top"));
 					cTemplate.Add("{BOTTOM}", CGlobal.Dane.cBase.GetProfileItem(CGlobal.Dane.ProfileId, "mail_bottom"));
 					cTemplate.Add("{INFORMATION}", CGlobal.Dane.cBase.GetProfileItem(CGlobal.Dane.ProfileId, "mail_information"));
@@ -373,6 +373,7 @@ namespace Mailer
 					sc.Content = templateMessage;
 					sc.WczytajContent();
 					sc.ShowDialog();
+					sc.Dispose();
 				}
 			}
 		}

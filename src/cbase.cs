@@ -562,11 +562,10 @@ namespace Mailer
                 com.Parameters.Add("@id", OleDbType.Integer).Value = id;
                 com.Connection = connection;
 
-                // With no row for the id, ExecuteScalar returns null, which passes this check and
-                // casts to null, so the caller gets null rather than "". A non-text column makes
-                // the cast throw, which ends in the catch and returns "".
+                // With no row for the id, or a NULL value, the caller gets "". A non-text column
+                // makes the cast throw, which ends in the catch and returns "".
                 Object o = com.ExecuteScalar();
-                if (o != DBNull.Value)
+                if (o != null && o != DBNull.Value)
                 {
                     return (string)o;
                 }
@@ -589,10 +588,10 @@ namespace Mailer
                 com.Parameters.Add("@id", OleDbType.Integer).Value = id;
                 com.Connection = connection;
 
-                // Same rule as GetProfileItem: a missing id yields null, and a non-text column
+                // Same rule as GetProfileItem: a missing id yields "", and a non-text column
                 // yields "" after the error dialog.
                 Object o = com.ExecuteScalar();
-                if (o != DBNull.Value)
+                if (o != null && o != DBNull.Value)
                 {
                     return (string)o;
                 }
@@ -645,9 +644,9 @@ namespace Mailer
                 com.Connection = connection;
 
                 Object o = com.ExecuteScalar();
-                // Same rule as GetProfileItem: a missing id yields null, and a non-text column
+                // Same rule as GetProfileItem: a missing id yields "", and a non-text column
                 // yields "" after the error dialog.
-                if (o != DBNull.Value)
+                if (o != null && o != DBNull.Value)
                 {
                     return (string)o;
                 }

@@ -140,7 +140,7 @@ namespace Mailer.Tests
 		[Fact]
 		public void Failures_give_0_empty_or_false()
 		{
-			Assert.Null(baza.GetProfileItem(9, "smtp"));
+			Assert.Equal("", baza.GetProfileItem(9, "smtp"));
 			Assert.Equal("", baza.GetProfileNazwa(9));
 			Assert.False(baza.Query("SELECT FROM"));
 			Assert.NotEmpty(baza.LastErrorMessage);

@@ -38,7 +38,7 @@ namespace Mailer.Tests
 			Assert.Equal("adresów", g.Odmien("adres", 5));
 			Assert.Equal("adresów", g.Odmien("adres", 10));
 			Assert.Equal("adresów", g.Odmien("adres", 21));
-			Assert.Equal("adresy", g.Odmien("adres", 12));
+			Assert.Equal("adresów", g.Odmien("adres", 12));
 			Assert.Equal("adresy", g.Odmien("adres", -3));
 			Assert.Equal("dodany", g.OdmienPrzymiotnik("dodan", 1));
 			Assert.Equal("dodane", g.OdmienPrzymiotnik("dodan", 22));

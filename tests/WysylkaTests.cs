@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -63,6 +65,7 @@ namespace Mailer.Tests
 			CBase baza = CGlobal.Dane.cBase;
 			baza.CreateProfile("Alfa", "", "Sklep Alfa", "127.0.0.1", "", "", "sklep@example.com", port.ToString(), 0, 0);
 			baza.UpdateProfileItem(1, "mail_top", "Nowości tygodnia");
+			baza.UpdateProfileItem(1, "mail_name", "Jan");
 			baza.CreateGroup(1, "Klienci");
 			baza.CreateGroup(1, "Inni");
 			baza.CreateAdres("jan@example.com", "Jan", 1, 1);
@@ -124,6 +127,7 @@ namespace Mailer.Tests
 				Assert.Contains("content-id: <logopng@mailer>", m.ToLowerInvariant());
 				string html = Tresc(m);
 				Assert.Contains("Nowości tygodnia", html);
+				Assert.Contains("<p>Jan ", html);
 				Assert.Contains("src=\"cid:logopng@mailer\"", html);
 				Assert.DoesNotContain("{TOP}", html);
 			}
@@ -140,6 +144,31 @@ namespace Mailer.Tests
 			foreach (string adres in new[] { "jan@example.com", "ewa@example.com", "ola@example.com" })
 				Assert.Contains(string.Format(jezyk["SendingTabTasksSendingToError"], adres), komunikaty);
 			Assert.Equal(string.Format(jezyk["SendingStatusNotAllSend"], 0, 3), komunikaty.Last());
+		}
+
+		[Fact]
+		public void A_queue_sends_again_when_started_again_after_a_stop_or_a_finished_run()
+		{
+			// its own server: the class's one holds what the other tests sent
+			SerwerSmtp wlasny = new SerwerSmtp();
+			Profil(wlasny.Port);
+			CGlobal.Dane.cBase.Open();
+			CGlobal.Dane.ProfileId = 1;
+			CKolejka kolejka = new CKolejka("Oferta", "Treść", false, new ArrayList(), new ArrayList { 1 });
+			List<string> komunikaty = new List<string>();
+			kolejka.OnKolejkaChange += (postep, komunikat) =>
+			{
+				komunikaty.Add(komunikat);
+				if (komunikat == "VALUE" && komunikaty.Count == 1)
+					kolejka.Stop();
+			};
+
+			for (int i = 0; i < 3; i++)
+				kolejka.Start(new CKolejkaInfo());
+
+			wlasny.Dispose();
+			Assert.Equal(4, wlasny.Wiadomosci().Length);
+			Assert.Equal(2, komunikaty.Count(k => k == CGlobal.Dane.cLanguage["SendingStatusAllSend"]));
 		}
 
 		// the text/html part of a message, decoded
