@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Resources;
 using System.IO;
-using System.ComponentModel;
 
 namespace Mailer
 {
