@@ -42,7 +42,7 @@ namespace Mailer
                 string result = "";
                 RegistryKey Key = Registry.CurrentUser;
 
-                if (Key.OpenSubKey(Path, false) == null) //Tworzy podkatalog je¿eli ich nie ma
+                if (Key.OpenSubKey(Path, false) == null) //Tworzy podkatalog jeżeli ich nie ma
                 {
                     Key.CreateSubKey(Path);
                 }
@@ -68,7 +68,7 @@ namespace Mailer
         /// </summary>
         public void DoEvents()
         {
-            Application.DoEvents(); // idœ na chwile ¿eby coœ zrobi³ windows (przerysowanie)
+            Application.DoEvents(); // idź na chwile żeby coś zrobił windows (przerysowanie)
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Mailer
             RegistryKey Key = Registry.CurrentUser;
             try
             {
-                if (Key.OpenSubKey(Path, true) == null) //Tworzy podkatalog je¿eli ich nie ma
+                if (Key.OpenSubKey(Path, true) == null) //Tworzy podkatalog jeżeli ich nie ma
                 {
                     Key.CreateSubKey(Path);
                     Key = Key.OpenSubKey(Path, true);
