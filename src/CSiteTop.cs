@@ -22,7 +22,7 @@ namespace Mailer
 		private System.Windows.Forms.ToolStripButton toolBarOpcje;
 		private System.Windows.Forms.ToolStripButton toolBarNapiszEmail;
 		private System.Windows.Forms.ToolStripButton toolBarPomoc;
-		private System.Windows.Forms.ToolStripSeparator toolStripButton8;
+		private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
 		private System.Windows.Forms.ToolStripButton toolBarWyjscie;
 		private System.Windows.Forms.ImageList imageList1;
 
@@ -90,7 +90,7 @@ namespace Mailer
 			this.toolBarEmail = new System.Windows.Forms.ToolStripButton();
 			this.toolBarOpcje = new System.Windows.Forms.ToolStripButton();
 			this.toolBarPomoc = new System.Windows.Forms.ToolStripButton();
-			this.toolStripButton8 = new System.Windows.Forms.ToolStripSeparator();
+			this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
 			this.toolBarWyjscie = new System.Windows.Forms.ToolStripButton();
 			this.toolStrip1.SuspendLayout();
 			this.SuspendLayout();
@@ -121,7 +121,7 @@ namespace Mailer
             this.toolBarEmail,
             this.toolBarOpcje,
             this.toolBarPomoc,
-            this.toolStripButton8,
+            this.toolStripSeparator1,
             this.toolBarWyjscie});
 			this.toolStrip1.Location = new System.Drawing.Point(0, 0);
 			this.toolStrip1.Name = "toolStrip1";
@@ -197,10 +197,10 @@ namespace Mailer
 			this.toolBarPomoc.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
 			this.toolBarPomoc.Click += new System.EventHandler(this.toolBarPomoc_Click);
 			// 
-			// toolStripButton8
+			// toolStripSeparator1
 			// 
-			this.toolStripButton8.Name = "toolStripButton8";
-			this.toolStripButton8.Size = new System.Drawing.Size(6, 84);
+			this.toolStripSeparator1.Name = "toolStripSeparator1";
+			this.toolStripSeparator1.Size = new System.Drawing.Size(6, 84);
 			// 
 			// toolBarWyjscie
 			// 
@@ -323,7 +323,7 @@ namespace Mailer
 
 		// nowa wiadomość
 
-		public void NowaWadomoscZSzablonu()
+		public void NowaWiadomoscZSzablonu()
 		{
 			CSiteSelectTemplate Selector = new CSiteSelectTemplate();
 
@@ -379,7 +379,7 @@ namespace Mailer
 
 		public void Composer()
 		{
-			NowaWadomoscZSzablonu();
+			NowaWiadomoscZSzablonu();
 		}
 
 		private void textBox1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)

@@ -354,17 +354,16 @@ namespace Mailer
         }
 
         // aktualizacja statusu adresu w bazie
-        public bool UpdateAdresy(int id, string nazwa, bool deleted, string kraj)
+        public bool UpdateAdresy(int id, string url, bool deleted, string kraj)
         {
             try
             {
                 OleDbCommand com = new OleDbCommand();
                 com.Connection = connection;
                 com.CommandType = System.Data.CommandType.Text;
-                // The nazwa argument is written to [url] here, not [nazwa]. Values bind by
-                // position: url, deleted, kraj, id.
+                // Values bind by position: url, deleted, kraj, id.
                 com.CommandText = "UPDATE adresy SET [url]=?, [deleted]=?, [kraj]=? WHERE [id]=?";
-                com.Parameters.Add("", OleDbType.VarChar).Value = nazwa;
+                com.Parameters.Add("", OleDbType.VarChar).Value = url;
                 com.Parameters.Add("", OleDbType.Integer).Value = Convert.ToInt32(deleted);
                 com.Parameters.Add("", OleDbType.VarChar).Value = kraj;
                 com.Parameters.Add("", OleDbType.Integer).Value = id;
