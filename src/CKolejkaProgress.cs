@@ -75,8 +75,7 @@ namespace Mailer
 		private void Load()
 		{
 			CGlobal.Dane.DoEvents();
-			System.Data.DataTable idt_ext_attributes = dataSet1.Tables["adresy"];
-			string attribute_value;
+			System.Data.DataTable adresy = dataSet1.Tables["adresy"];
 
 			string host_smtp = CGlobal.Dane.cBase.GetProfileItem(CGlobal.Dane.ProfileId,"smtp");
 
@@ -115,17 +114,12 @@ namespace Mailer
 			}
 			Sender.Port = System.Convert.ToInt32(port);
 
-			string address_wydruk;
-			string sender_wydruk = message_from_mail;
-
-
-			int count = idt_ext_attributes.Rows.Count;
 
 			// The first report carries the total row count with the text "VALUE", before any
 			// per-recipient message.
-			this.ReportProgress(idt_ext_attributes.Rows.Count,"VALUE");
+			this.ReportProgress(adresy.Rows.Count,"VALUE");
 
-			for(int i=0; i<=idt_ext_attributes.Rows.Count-1; i++)
+			for(int i=0; i<=adresy.Rows.Count-1; i++)
 			{
 
 				CGlobal.Dane.DoEvents();
@@ -134,15 +128,13 @@ namespace Mailer
 				ProbowanoWyslac = i +1;
 				if (this.CancellationPending) return;
 				DataRow crow;
-				crow = idt_ext_attributes.Rows[i];
+				crow = adresy.Rows[i];
 				if (crow.RowState == DataRowState.Deleted) continue;
 				CGlobal.Dane.DoEvents();
 
 				// The inline list is rebuilt for each recipient from the unchanged body.
 				this.InlineMailAttachments.Clear();
-				attribute_value = crow["nazwa"].ToString();
 				string receiver_mail = crow["email"].ToString();
-				address_wydruk = receiver_mail;
 				this.ReportProgress(ProbowanoWyslac,string.Format(CGlobal.Dane.cLanguage["SendingTabTasksSendingTo"],receiver_mail));
 
 				System.Net.Mail.MailMessage Message = new System.Net.Mail.MailMessage();
@@ -187,7 +179,6 @@ namespace Mailer
 						InlineAttachment.ContentId = ContentID;
 						InlineAttachment.ContentDisposition.Inline = false;
 						InlineAttachment.ContentDisposition.DispositionType = "attachment";
-						InlineAttachment.ContentId= ContentID;
 						InlineAttachment.ContentType.MediaType=GetMimeType(myFilePath);
 						InlineAttachment.ContentType.Name = Path.GetFileName(myFilePath);
 
@@ -213,7 +204,7 @@ namespace Mailer
 				{
 					CGlobal.Dane.DoEvents();
 					this.ReportProgress(ProbowanoWyslac,string.Format(CGlobal.Dane.cLanguage["SendingTabTasksSendingToError"],receiver_mail));
-					this.ReportProgress(ProbowanoWyslac,e1.Message.ToString());
+					this.ReportProgress(ProbowanoWyslac,e1.Message);
 					Message.Dispose();
 					CGlobal.Dane.DoEvents();
 				}
@@ -234,7 +225,6 @@ namespace Mailer
 
 			while (ipos>=0)
 			{
-				int endtag_pos = strHTMLBody.IndexOf('>',ipos);
 				string left_part = strHTMLBody.Substring(ipos);
 				string tag_text = left_part.Substring(0,left_part.IndexOf(">") + 1);
 				int pos = 0;
@@ -269,7 +259,6 @@ namespace Mailer
 			char[] mychars = {')',']',',','.',' '}; 
 			while (ipos>=0)
 			{
-				int endtag_pos = strHTMLBody.IndexOf(')',ipos);
 				string left_part = strHTMLBody.Substring(ipos);
 				string tag_text = left_part.Substring(0,left_part.IndexOf(")") + 1);
 				tag_text = tag_text.Replace("url(","");
@@ -364,7 +353,7 @@ namespace Mailer
 			
 		}
 
-		public void Start(object sender)
+		public void Start(object cKolejkaInfo)
 		{
 
 			this.isBusy = true;
