@@ -64,7 +64,7 @@ namespace Mailer
 		/// </summary>
 		private string GetMimeType(string Filename)
 		{
-			String mimeType = "application/octetstream";
+			String mimeType = "application/octet-stream";
 			String ext = System.IO.Path.GetExtension(Filename).ToLower();
 			Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(ext);
 			if (regKey != null && regKey.GetValue("Content Type") != null)

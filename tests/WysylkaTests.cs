@@ -125,6 +125,7 @@ namespace Mailer.Tests
 				Assert.Contains("Subject: Oferta", m);
 				Assert.Contains("cennik.txt", m);
 				Assert.Contains("content-id: <logopng@mailer>", m.ToLowerInvariant());
+				Assert.Contains("content-type: application/octet-stream; name=logo.png", m.ToLowerInvariant());
 				string html = Tresc(m);
 				Assert.Contains("Nowości tygodnia", html);
 				Assert.Contains("<p>Jan ", html);
